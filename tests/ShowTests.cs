@@ -21,15 +21,15 @@ namespace HelloWorld.Tests
 			return f;
 		}
 
-		static object Field(HelloWorld f, string name)
+		static FieldInfo Member(string name)
 		{
-			return typeof(HelloWorld).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
+			return typeof(HelloWorld).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
 		}
 
 		/// <summary>Sets the show's clock back by seconds, as if started that long ago.</summary>
 		static void At(HelloWorld f, double seconds)
 		{
-			typeof(HelloWorld).GetField("timer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(f, DateTime.Now.Ticks-(long)(seconds*10000000));
+			Member("timer").SetValue(f, DateTime.Now.Ticks-(long)(seconds*10000000));
 		}
 
 		static Bitmap Paint(HelloWorld f, double seconds, Bitmap b = null)
@@ -41,7 +41,7 @@ namespace HelloWorld.Tests
 		}
 
 		/// <summary>How many opaque pixels of the area, every second one each way, are near the colour.</summary>
-		internal static int Count(Bitmap b, Rectangle r, Color c)
+		static int Count(Bitmap b, Rectangle r, Color c)
 		{
 			int n=0;
 			for (int x=r.Left;x<r.Right;x+=2)
@@ -92,7 +92,7 @@ namespace HelloWorld.Tests
 			Assert.Equal(FormWindowState.Maximized, f.WindowState);
 			Assert.Equal(FormBorderStyle.None, f.FormBorderStyle);
 			Assert.True(f.TopMost);
-			Assert.Equal(Application.StartupPath + "\\data\\robots.mp3", ((AxWMPLib.AxWindowsMediaPlayer)Field(f,"Lydfaen")).URL);
+			Assert.Equal(Application.StartupPath + "\\data\\robots.mp3", ((AxWMPLib.AxWindowsMediaPlayer)Member("Lydfaen").GetValue(f)).URL);
 			Assert.True(File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "robots.mp3")));
 		}
 
@@ -166,10 +166,10 @@ namespace HelloWorld.Tests
 		}
 
 		[Fact]
-		public void VideoIsShownOnceAndHiddenBeforeYouGet()
+		public void VideoIsShownWithItsClipThenHiddenForYouGet()
 		{
 			HelloWorld f = Form();
-			AxWMPLib.AxWindowsMediaPlayer video = (AxWMPLib.AxWindowsMediaPlayer)Field(f,"videoTing");
+			AxWMPLib.AxWindowsMediaPlayer video = (AxWMPLib.AxWindowsMediaPlayer)Member("videoTing").GetValue(f);
 			f.Show();
 			Paint(f, 50);
 			Assert.True(video.Visible);
