@@ -13,6 +13,8 @@ namespace HelloWorld.Tests
 	public class ShowTests
 	{
 		static readonly Color Navy = Color.Navy, Tree = Color.DarkGreen, Star = Color.Gold, Car = Color.Blue, Zoom = Color.Purple;
+		// the whole screen, and the dark box of "You need:" and "You get:"
+		static readonly Rectangle All = new Rectangle(0,0,1024,768), Box = new Rectangle(375,350,320,70);
 
 		static HelloWorld Form()
 		{
@@ -36,7 +38,7 @@ namespace HelloWorld.Tests
 		{
 			At(f, seconds);
 			b = b ?? new Bitmap(1024,768);
-			f.DrawToBitmap(b, new Rectangle(0,0,1024,768));
+			f.DrawToBitmap(b, All);
 			return b;
 		}
 
@@ -57,8 +59,6 @@ namespace HelloWorld.Tests
 		{
 			return Count(b, new Rectangle(x,y,1,1), c)==1;
 		}
-
-		static readonly Rectangle All = new Rectangle(0,0,1024,768);
 
 		static void Key(HelloWorld f, char c)
 		{
@@ -144,7 +144,7 @@ namespace HelloWorld.Tests
 			Bitmap b = Paint(f, 27, Paint(f, 20));
 			Assert.Equal(0, Count(b, All, Navy)+Count(b, All, Tree)+Count(b, All, Star));
 			Assert.True(Count(b, new Rectangle(0,0,300,300), Color.White)>0);
-			Assert.True(Count(b, new Rectangle(375,350,320,70), Color.White)>0);
+			Assert.True(Count(b, Box, Color.White)>0);
 		}
 
 		[Fact]
@@ -176,7 +176,7 @@ namespace HelloWorld.Tests
 			Assert.Equal(Application.StartupPath + "\\data\\flamme.avi", video.URL);
 			Bitmap b = Paint(f, 59);
 			Assert.False(video.Visible);
-			Assert.True(Count(b, new Rectangle(375,350,320,70), Color.White)>0);
+			Assert.True(Count(b, Box, Color.White)>0);
 			f.Close();
 		}
 
