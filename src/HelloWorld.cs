@@ -4,6 +4,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Reflection;
+using System.IO;
 
 namespace HelloWorld
 {
@@ -125,7 +126,7 @@ namespace HelloWorld
 			if (calc_timer<80000000)
 			{
 				// write Hello World
-				e.Graphics.DrawString("Hello World", new Font("monospaced", Math.Min(12+calc_timer/670000,60)),Brushes.Yellow, Math.Min(calc_timer/160000,200),Math.Min(calc_timer/100000,325));
+				using (Font font = new Font("monospaced", Math.Min(12+calc_timer/670000,60))) e.Graphics.DrawString("Hello World", font,Brushes.Yellow, Math.Min(calc_timer/160000,200),Math.Min(calc_timer/100000,325));
 			} else if (calc_timer<180000000) {
 				// write Welcome to the gathering 2005 - we are the robots
 
@@ -143,24 +144,29 @@ namespace HelloWorld
 
 				Brush f = new LinearGradientBrush(new Rectangle(0,0,300,300),Color.Black, Color.White,calc_timer);
 				e.Graphics.FillRectangle(f,Width-210, Height-210,200,200);
+				b.Dispose(); c.Dispose(); d.Dispose(); f.Dispose();
 
 				// welcome
-				e.Graphics.DrawString("Welcome", new Font("monospaced", 30),Brushes.YellowGreen, 275,220);
+				using (Font font = new Font("monospaced", 30)) e.Graphics.DrawString("Welcome", font,Brushes.YellowGreen, 275,220);
 				// The words appear at 9, 9.5, 10 and 10.5 s.
-				if (calc_timer>90000000) e.Graphics.DrawString("to", new Font("monospaced", 20),Brushes.Blue, 325,270);
-				if (calc_timer>95000000) e.Graphics.DrawString("the gathering", new Font("monospaced", 35),Brushes.Orange, 255,300);
-				if (calc_timer>100000000) e.Graphics.DrawString("2005", new Font("monospaced", 40),Brushes.White, 525,350);
-				if (calc_timer>105000000) e.Graphics.DrawString("- we are the robots", new Font("monospaced", 20),Brushes.Silver, 425,550);
+				if (calc_timer>90000000) using (Font font = new Font("monospaced", 20)) e.Graphics.DrawString("to", font,Brushes.Blue, 325,270);
+				if (calc_timer>95000000) using (Font font = new Font("monospaced", 35)) e.Graphics.DrawString("the gathering", font,Brushes.Orange, 255,300);
+				if (calc_timer>100000000) using (Font font = new Font("monospaced", 40)) e.Graphics.DrawString("2005", font,Brushes.White, 525,350);
+				if (calc_timer>105000000) using (Font font = new Font("monospaced", 20)) e.Graphics.DrawString("- we are the robots", font,Brushes.Silver, 425,550);
 			}
 			else if (calc_timer<250000000) 
 			{
 				// draw splash with star trails behind tree
-				e.Graphics.DrawImage(Image.FromStream(Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld.splash.jpg")),0,0,Width,Height);
+				using (Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld.splash.jpg"))
+				using (Image splash = Image.FromStream(s))
+					e.Graphics.DrawImage(splash,0,0,Width,Height);
 
 				// These locals shadow the img and img2 fields, so the fields stay null until later
 				// scenes load them.
-				Image img= Image.FromStream(Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld.baum.gif" ));
-				Image img2= Image.FromStream(Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld.stjerne.gif" ));
+				Stream s1= Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld.baum.gif" );
+				Stream s2= Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld.stjerne.gif" );
+				Image img= Image.FromStream(s1);
+				Image img2= Image.FromStream(s2);
 
 				Random rnd = new Random();
 				// One star is drawn per 100 ms since 18 s. The Random is reseeded every frame, so
@@ -170,6 +176,7 @@ namespace HelloWorld
 					e.Graphics.DrawImage(img2,Width-img.Width-100+rnd.Next(500),rnd.Next(img.Height+50),img2.Width,img2.Height);
 				}
 				e.Graphics.DrawImage(img,Width-img.Width-25,25,img.Width,img.Height);
+				img.Dispose(); img2.Dispose(); s1.Dispose(); s2.Dispose();
 			}
 			else if (calc_timer<300000000) 
 			{
@@ -179,8 +186,8 @@ namespace HelloWorld
 				starField1.DrawStarField(e.Graphics,DateTime.Now.Ticks);
 	
 				// write 'you need'
-				e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(127,0,0,0)),360,340,350,85);
-				e.Graphics.DrawString("You need:", new Font("monospaced", 50),Brushes.White, 375,350);
+				using (Brush shade = new SolidBrush(Color.FromArgb(127,0,0,0))) e.Graphics.FillRectangle(shade,360,340,350,85);
+				using (Font font = new Font("monospaced", 50)) e.Graphics.DrawString("You need:", font,Brushes.White, 375,350);
 			}
 			else if (calc_timer<600000000) 
 			{
@@ -208,8 +215,8 @@ namespace HelloWorld
 				} else if (calc_timer<600000000)
 				{
 					videoTing.Visible=false;
-					e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(127,0,0,0)),360,340,350,85);
-					e.Graphics.DrawString("You get:", new Font("monospaced", 50),Brushes.White, 375,350);
+					using (Brush shade = new SolidBrush(Color.FromArgb(127,0,0,0))) e.Graphics.FillRectangle(shade,360,340,350,85);
+					using (Font font = new Font("monospaced", 50)) e.Graphics.DrawString("You get:", font,Brushes.White, 375,350);
 				}
 			}
 			else if (calc_timer<735000000) 
@@ -234,13 +241,14 @@ namespace HelloWorld
 				}
 				if (calc_timer>675000000)
 				{
-					e.Graphics.DrawString("Rånebil in outer space",new Font(FontFamily.GenericMonospace,50,FontStyle.Bold), Brushes.Yellow, 20,20);
+					using (Font font = new Font(FontFamily.GenericMonospace,50,FontStyle.Bold)) e.Graphics.DrawString("Rånebil in outer space",font, Brushes.Yellow, 20,20);
 					bbool=false;
 				}
 			}
 			else if (calc_timer<850000000) 
 			{
 				//clean up
+				if (img!=null) img.Dispose();
 				img= null;
 				// flying car 
 				if (img2==null) img2 = System.Drawing.Image.FromStream(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld.vei.gif" ));
@@ -264,12 +272,13 @@ namespace HelloWorld
 				int j= (int)(900-(calc_timer-850000000)/150000);
 
 				//credits :-)
-				e.Graphics.DrawString("BelnoRen - Rånebil HOWTO",new Font(FontFamily.GenericMonospace,24), Brushes.WhiteSmoke, this.Width/2,j,center);
-				e.Graphics.DrawString("Greetings to nightowl",new Font(FontFamily.GenericMonospace,16), Brushes.WhiteSmoke, this.Width/2,j+350,center);
-				e.Graphics.DrawString("SCHPENNA?",new Font(FontFamily.GenericMonospace,24,FontStyle.Bold),Brushes.Coral, this.Width/2,j+610,center);
-				e.Graphics.DrawString("No OpenGL",new Font(FontFamily.GenericMonospace,18,FontStyle.Bold),Brushes.WhiteSmoke, this.Width/2,j+830,center);
-				e.Graphics.DrawString("No DirectX",new Font(FontFamily.GenericMonospace,18,FontStyle.Bold),Brushes.WhiteSmoke, this.Width/2,j+850,center);
-				e.Graphics.DrawString("Just C# && GDI+.NET",new Font(FontFamily.GenericMonospace,18,FontStyle.Bold),Brushes.WhiteSmoke, this.Width/2,j+870,center);
+				using (Font font = new Font(FontFamily.GenericMonospace,24)) e.Graphics.DrawString("BelnoRen - Rånebil HOWTO",font, Brushes.WhiteSmoke, this.Width/2,j,center);
+				using (Font font = new Font(FontFamily.GenericMonospace,16)) e.Graphics.DrawString("Greetings to nightowl",font, Brushes.WhiteSmoke, this.Width/2,j+350,center);
+				using (Font font = new Font(FontFamily.GenericMonospace,24,FontStyle.Bold)) e.Graphics.DrawString("SCHPENNA?",font,Brushes.Coral, this.Width/2,j+610,center);
+				using (Font font = new Font(FontFamily.GenericMonospace,18,FontStyle.Bold)) e.Graphics.DrawString("No OpenGL",font,Brushes.WhiteSmoke, this.Width/2,j+830,center);
+				using (Font font = new Font(FontFamily.GenericMonospace,18,FontStyle.Bold)) e.Graphics.DrawString("No DirectX",font,Brushes.WhiteSmoke, this.Width/2,j+850,center);
+				using (Font font = new Font(FontFamily.GenericMonospace,18,FontStyle.Bold)) e.Graphics.DrawString("Just C# && GDI+.NET",font,Brushes.WhiteSmoke, this.Width/2,j+870,center);
+				center.Dispose();
 			} else Application.Exit();
 
 			// turn crazy(tm)
@@ -281,7 +290,8 @@ namespace HelloWorld
 		}
 		private void fade(Graphics g, string img,long timer, long period)
 		{
-			Image i = Image.FromStream(Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld." + img));
+			Stream s = Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld." + img);
+			Image i = Image.FromStream(s);
 			// timer runs from 0 to just below period. In the first third the scale 3*timer/period
 			// grows to full size; for example, width 300 at timer period/6 gives 150. The middle
 			// third is full size. In the last third the scale period/(1.5*timer) falls from 1 to
@@ -289,6 +299,7 @@ namespace HelloWorld
 			if (timer<period/3) g.DrawImage(i,(this.Width-i.Width*timer/period*3)/2,(this.Height-i.Height*timer/period*3)/2,(i.Width*timer/period*3),(i.Height*timer/period*3));
 			else if (timer<(period*2/3)) g.DrawImage(i,(this.Width-i.Width)/2,(this.Height-i.Height)/2,i.Width,i.Height);
 			else g.DrawImage(i,(this.Width-i.Width*period/(timer*3/2))/2,(this.Height-i.Height*period/(timer*3/2))/2,(i.Width*period/(timer*3/2)),(i.Height*period/(timer*3/2)));
+			i.Dispose(); s.Dispose();
 		}
 	}
 }

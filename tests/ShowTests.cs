@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Xunit;
 
@@ -58,6 +59,23 @@ namespace HelloWorld.Tests
 		static bool Is(Bitmap b, int x, int y, Color c)
 		{
 			return Count(b, new Rectangle(x,y,1,1), c)==1;
+		}
+
+		/// <summary>glibc's heap figures: uordblks and hblkhd are the bytes in use.</summary>
+		[DllImport("libc")] static extern Malloc mallinfo2();
+		struct Malloc { public UIntPtr arena, ordblks, smblks, hblks, hblkhd, usmblks, fsmblks, uordblks, fordblks, keepcost; }
+
+		/// <summary>How many bytes the native heap grows by over twenty paints at seconds. An image or stream
+		/// that a paint leaves undisposed stays there until the garbage collector finalizes it.</summary>
+		static long Growth(HelloWorld f, double seconds)
+		{
+			Bitmap b = Paint(f, seconds);
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+			Malloc before = mallinfo2();
+			for (int i=0;i<20;i++) f.DrawToBitmap(b, All);
+			Malloc after = mallinfo2();
+			return (long)after.uordblks+(long)after.hblkhd-(long)before.uordblks-(long)before.hblkhd;
 		}
 
 		static void Key(HelloWorld f, char c)
@@ -135,6 +153,8 @@ namespace HelloWorld.Tests
 			Assert.True(Is(b, 10, 700, Navy));
 			Assert.True(Is(b, 900, 200, Tree));
 			Assert.True(Count(b, aroundTree, Star)>Count(early, aroundTree, Star));
+			// twenty splash images left undisposed hold some 6 MB; disposed, the paints leave some 0.3 MB till the next collection
+			Assert.True(Growth(f, 20)<1000000);
 		}
 
 		[Fact]
@@ -163,6 +183,8 @@ namespace HelloWorld.Tests
 			Assert.False(Is(Paint(f, 30.5), 652, 384, Color.Red));
 			Assert.True(Is(Paint(f, 31.5), 652, 384, Color.Red));
 			Assert.False(Is(Paint(f, 32.9), 652, 384, Color.Red));
+			// twenty gobil.gif images left undisposed hold some 1.2 MB; disposed, the paints leave some 0.1 MB
+			Assert.True(Growth(f, 31.5)<400000);
 		}
 
 		[Fact]
