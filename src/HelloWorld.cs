@@ -24,8 +24,8 @@ namespace HelloWorld
 		private StarFieldFinal starField2 = null;
 		private AxWMPLib.AxWindowsMediaPlayer Lydfaen;
 		private AxWMPLib.AxWindowsMediaPlayer videoTing;
-		private bool bbool = false;
-		private int temp =0;
+		private bool carTurned = false;
+		private int roadOffset =0;
 		public HelloWorld()
 		{
 			InitializeComponent();
@@ -242,7 +242,7 @@ namespace HelloWorld
 				if (calc_timer>675000000)
 				{
 					using (Font font = new Font(FontFamily.GenericMonospace,50,FontStyle.Bold)) e.Graphics.DrawString("Rånebil in outer space",font, Brushes.Yellow, 20,20);
-					bbool=false;
+					carTurned=false;
 				}
 			}
 			else if (calc_timer<850000000) 
@@ -254,13 +254,13 @@ namespace HelloWorld
 				if (img2==null) img2 = System.Drawing.Image.FromStream(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld.vei.gif" ));
 				if (img3==null) img3 = System.Drawing.Image.FromStream(System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld.bil.gif" ));
 				// set position
-				temp=(int)(20*(calc_timer-800000000)/500000);
-				temp%=154;
-				if (temp<0) temp=-temp;
-				e.Graphics.DrawImage(img2,0,(-temp),this.Width,this.Height+154);
-				// RotateFlip changes the image itself, so bbool limits it to one flip.
-				if (calc_timer>800000000 && !bbool) {img3.RotateFlip(RotateFlipType.Rotate180FlipNone);bbool=true;}
-				e.Graphics.DrawImage(img3,bbool?255:535,300);
+				roadOffset=(int)(20*(calc_timer-800000000)/500000);
+				roadOffset%=154;
+				if (roadOffset<0) roadOffset=-roadOffset;
+				e.Graphics.DrawImage(img2,0,(-roadOffset),this.Width,this.Height+154);
+				// RotateFlip changes the image itself, so carTurned limits it to one flip.
+				if (calc_timer>800000000 && !carTurned) {img3.RotateFlip(RotateFlipType.Rotate180FlipNone);carTurned=true;}
+				e.Graphics.DrawImage(img3,carTurned?255:535,300);
 			}
 			else if (calc_timer<1150000000) 
 			{
