@@ -161,22 +161,20 @@ namespace HelloWorld
 				using (Image splash = Image.FromStream(s))
 					e.Graphics.DrawImage(splash,0,0,Width,Height);
 
-				// These locals shadow the img and img2 fields, so the fields stay null until later
-				// scenes load them.
 				Stream s1= Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld.baum.gif" );
 				Stream s2= Assembly.GetExecutingAssembly().GetManifestResourceStream("HelloWorld.stjerne.gif" );
-				Image img= Image.FromStream(s1);
-				Image img2= Image.FromStream(s2);
+				Image tree= Image.FromStream(s1);
+				Image star= Image.FromStream(s2);
 
 				Random rnd = new Random();
 				// One star is drawn per 100 ms since 18 s. The Random is reseeded every frame, so
 				// the stars jump around. The tree is drawn last so it sits on top.
 				for (long i=180000000;i<calc_timer;i+=1000000)
 				{
-					e.Graphics.DrawImage(img2,Width-img.Width-100+rnd.Next(500),rnd.Next(img.Height+50),img2.Width,img2.Height);
+					e.Graphics.DrawImage(star,Width-tree.Width-100+rnd.Next(500),rnd.Next(tree.Height+50),star.Width,star.Height);
 				}
-				e.Graphics.DrawImage(img,Width-img.Width-25,25,img.Width,img.Height);
-				img.Dispose(); img2.Dispose(); s1.Dispose(); s2.Dispose();
+				e.Graphics.DrawImage(tree,Width-tree.Width-25,25,tree.Width,tree.Height);
+				tree.Dispose(); star.Dispose(); s1.Dispose(); s2.Dispose();
 			}
 			else if (calc_timer<300000000) 
 			{
