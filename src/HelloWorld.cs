@@ -284,7 +284,7 @@ namespace HelloWorld
 		}
 		private void HelloWorld_KeyPress(object sender, KeyPressEventArgs e)
 		{
-			if ((int)e.KeyChar==27) Application.Exit(); // if ESC pressed exit app
+			if (e.KeyChar==(char)Keys.Escape) Application.Exit(); // if ESC pressed exit app
 		}
 		private void fade(Graphics g, string img,long timer, long period)
 		{

@@ -243,7 +243,7 @@ namespace HelloWorld.Tests
 			Assert.True(Run(1, delegate(HelloWorld f) {
 				Key(f, 'a');
 				runningAfterA = f.Visible;
-				Key(f, (char)27);
+				Key(f, (char)Keys.Escape);
 			}));
 			Assert.True(runningAfterA);
 		}
