@@ -43,7 +43,7 @@ namespace HelloWorld
 		public void DrawStarField(Graphics g, long ticks)
 		{
 			g.FillRectangle(Brushes.Black,0,0,width,height);
-			double travelled = speed*(double)(ticks-startTicks)/10000000;
+			double travelled = speed*(double)(ticks-startTicks)/TimeSpan.TicksPerSecond;
 			for (int i=0;i<x.Length;i++)
 			{
 				double distance = depth-(depth-z[i]+travelled)%depth;

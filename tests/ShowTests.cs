@@ -32,7 +32,7 @@ namespace HelloWorld.Tests
 		/// <summary>Sets the show's clock back by seconds, as if started that long ago.</summary>
 		static void At(HelloWorld f, double seconds)
 		{
-			Member("timer").SetValue(f, DateTime.Now.Ticks-(long)(seconds*10000000));
+			Member("timer").SetValue(f, DateTime.Now.Ticks-(long)(seconds*TimeSpan.TicksPerSecond));
 		}
 
 		static Bitmap Paint(HelloWorld f, double seconds, Bitmap b = null)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Xunit;
@@ -31,10 +32,10 @@ namespace HelloWorld.Tests
 		public void WhiteStarsOnBlackPlacedByTheTicksAlone()
 		{
 			StarField s = new StarField(0, 300, 400, 200, 200, 50);
-			List<int> stars = Stars(s, 10000000);
+			List<int> stars = Stars(s, TimeSpan.TicksPerSecond);
 			Assert.NotEmpty(stars);
-			Assert.Equal(stars, Stars(s, 10000000));
-			Assert.NotEqual(stars, Stars(s, 20000000));
+			Assert.Equal(stars, Stars(s, TimeSpan.TicksPerSecond));
+			Assert.NotEqual(stars, Stars(s, 2*TimeSpan.TicksPerSecond));
 		}
 
 		[Fact]
@@ -42,7 +43,7 @@ namespace HelloWorld.Tests
 		{
 			StarField s = new StarFieldFinal(0, 300, 400, 200, 200, 50);
 			// after 1000 s every star has passed the viewer many times
-			Assert.True(Stars(s, 10000000000L).Count>Stars(s, 0).Count/2);
+			Assert.True(Stars(s, 1000*TimeSpan.TicksPerSecond).Count>Stars(s, 0).Count/2);
 		}
 	}
 }
